@@ -184,7 +184,10 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A child keeps its local position and rotation, and so moves with its parent.</summary>
+    /// <summary>
+    /// A child keeps its local position and rotation, and so moves with its parent; a parent's scale
+    /// is not applied to its children.
+    /// </summary>
     public class Transform : Component
     {
         public Vector3 localPosition;
