@@ -1,6 +1,7 @@
 // Plays the physics engine's part for the example: a body that is not kinematic falls, and two
-// enabled box colliders touch while their boxes overlap in x and y. A new touch sends OnTriggerEnter to both objects (OnCollisionEnter between
-// enemies and the ground), and a touch that ends sends OnTriggerExit.
+// enabled box colliders touch while their boxes overlap in x and y. A new touch sends OnTriggerEnter
+// to both objects (OnCollisionEnter between enemies, and between an enemy and the ground), and a
+// touch that ends sends OnTriggerExit.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
