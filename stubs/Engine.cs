@@ -116,7 +116,7 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Live() => objects.Where(g => g.inScene).ToArray();
 
-        static IEnumerable<MonoBehaviour> Active() => Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>());
+        static IEnumerable<MonoBehaviour> Active() => Object.FindObjectsOfType<MonoBehaviour>();
 
         internal static void Send(MonoBehaviour target, string methodName, object value)
         {

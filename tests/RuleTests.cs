@@ -217,7 +217,8 @@ public class RuleTests : SceneTest
         }
         Assert.Equal(6, scene.player.GetComponent<PlayerHitEffect>().hp);
         Assert.Equal(2f, EnergyManager.energy);
-        Assert.False(scene.player.GetComponent<PlayerWeapons>().spread || scene.player.GetComponent<PlayerWeapons>().wedge || scene.player.GetComponent<PlayerWeapons>().missiles);
+        PlayerWeapons weapons = scene.player.GetComponent<PlayerWeapons>();
+        Assert.False(weapons.spread || weapons.wedge || weapons.missiles);
     }
 
     [Fact]
