@@ -114,10 +114,10 @@ public class BasicEnemy : MonoBehaviour
         // the leftward part; at 45 degrees each axis gets about 0.71 of speed.
         rb.transform.position += new Vector3(-1, pingpongDirection, 0).normalized * speed * Time.deltaTime;
 
-        if (rb.transform.position.y >= boundaryYMax || rb.transform.position.y <= boundaryYMin)
+        if ((rb.transform.position.y >= boundaryYMax && pingpongDirection > 0) || (rb.transform.position.y <= boundaryYMin && pingpongDirection < 0))
         {
-            // The direction flips every step the enemy stays past a bound, so a large overshoot
-            // can make it flip back and forth.
+            // The direction only flips while it still heads past the bound, so an enemy beyond it
+            // turns back inward once.
             pingpongDirection *= -1f;
         }
 

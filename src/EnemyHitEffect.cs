@@ -36,6 +36,7 @@ public class EnemyHitEffect : MonoBehaviour
     public bool heavyExplosion = false;
 
     BasicEnemy basicEnemy;
+    bool exploded = false;
 
     // Start is called before the first frame update
     void Start()
@@ -114,8 +115,13 @@ public class EnemyHitEffect : MonoBehaviour
 
     void Explode()
     {
-        // Rewards are given here, so every path that calls Explode adds score, energy and a
-        // powerup chance each time it is called.
+        // Rewards are given here, once: later calls while the enemy waits to be destroyed do
+        // nothing.
+        if (exploded)
+        {
+            return;
+        }
+        exploded = true;
         ScoreManager.currentScore += scoreValue;
 
         body.enabled = false;
@@ -157,8 +163,7 @@ public class EnemyHitEffect : MonoBehaviour
     {
         if(collision.collider.tag == "Enemy")
         {
-            // A collision at hp 0 calls Explode again, so rewards can be given again for the same
-            // enemy.
+            // A collision at hp 0 explodes the enemy.
             if (hp > 0)
             {
                 PlayCrash();

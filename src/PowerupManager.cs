@@ -54,9 +54,11 @@ public class PowerupManager : MonoBehaviour {
 			playerHitEffect = GameObject.FindGameObjectWithTag ("Player").GetComponent<PlayerHitEffect>();
 			staticPlayerHitEffect = playerHitEffect;
 		}
+		if (!playerWeapons) {
+			return;
+		}
 
-		// Icons are full alpha while the weapon is active and 0.25 alpha while it is not. This
-		// runs even when no player was found, in which case playerWeapons is null.
+		// Icons are full alpha while the weapon is active and 0.25 alpha while it is not.
 		if (playerWeapons.spread == true) {
 			spreadShot.color = new Vector4(1,1,1,1);
 		} else {
@@ -106,11 +108,11 @@ public class PowerupManager : MonoBehaviour {
 
 	/// <summary>
 	/// Rolls once against chance, then once more to pick the kind; a chance of 0 or less gives
-	/// nothing, 1 or more always drops. Depends on Start and a later Update having set the static
-	/// prefabs and player refs.
+	/// nothing, 1 or more always drops. Depends on Start having set the static prefabs; drops
+	/// nothing until a later Update has found the player.
 	/// </summary>
 	public static void SpawnPowerup(Vector3 position, float speed, float chance) {
-		if (Random.value <= chance) {
+		if (Random.value <= chance && staticPlayerHitEffect) {
 			float totalList = Random.value;
 			string powerupChoice = "";
 

@@ -15,11 +15,10 @@ public class ScoreManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The label is only written while the score is above zero, so a score reset to 0 keeps the
-	/// last shown number.
+	/// The label is written while the score is zero or above, so a score reset to 0 shows 0.
 	/// </summary>
 	void Update() {
-		if (currentScore > 0) {
+		if (currentScore >= 0) {
 			scoreText.text = currentScore.ToString();
 		}
 	}

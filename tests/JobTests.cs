@@ -253,6 +253,18 @@ public class JobTests : SceneTest
         Assert.Equal("", scene.powerups.wedgeText.text);
         Run(0.01f);
         Assert.Equal(0.25f, scene.powerups.wedgeShot.color.a);
+
+        // Before a player is in the scene the HUD waits for it and a drop gives nothing.
+        Engine.Reset();
+        PowerupManager.staticPlayerHitEffect = null;
+        GameScene late = new GameScene();
+        late.player.SetActive(false);
+        Run(0.01f);
+        PowerupManager.SpawnPowerup(new Vector3(5, 1, 0), 7f, 1f);
+        Assert.Empty(All<Powerup>());
+        late.player.SetActive(true);
+        Run(0.01f);
+        Assert.Equal(0.25f, late.powerups.wedgeShot.color.a);
     }
 
     [Fact]
