@@ -162,25 +162,25 @@ public class PowerupManager : MonoBehaviour {
 
 			// An empty choice matches none of these, so no powerup is created.
 			if (powerupChoice == "hp") {
-				GameObject powerup = (GameObject) Instantiate (staticPowerupHP, position, Quaternion.identity);
+				GameObject powerup = Instantiate (staticPowerupHP, position, Quaternion.identity);
 				// Each pickup drifts at the speed passed in by the caller; the prefab needs a
 				// Powerup component or this throws.
 				powerup.GetComponent<Powerup>().speed = speed;
 			}
 			if (powerupChoice == "energy") {
-				GameObject powerup = (GameObject) Instantiate (staticPowerupEnergy, position, Quaternion.identity);
+				GameObject powerup = Instantiate (staticPowerupEnergy, position, Quaternion.identity);
 				powerup.GetComponent<Powerup>().speed = speed;
 			}
 			if (powerupChoice == "wedge") {
-				GameObject powerup = (GameObject) Instantiate (staticPowerupWedge, position, Quaternion.identity);
+				GameObject powerup = Instantiate (staticPowerupWedge, position, Quaternion.identity);
 				powerup.GetComponent<Powerup>().speed = speed;
 			}
 			if (powerupChoice == "spread") {
-				GameObject powerup = (GameObject) Instantiate (staticPowerupSpread, position, Quaternion.identity);
+				GameObject powerup = Instantiate (staticPowerupSpread, position, Quaternion.identity);
 				powerup.GetComponent<Powerup>().speed = speed;
 			}
 			if (powerupChoice == "missiles") {
-				GameObject powerup = (GameObject) Instantiate (staticPowerupMissile, position, Quaternion.identity);
+				GameObject powerup = Instantiate (staticPowerupMissile, position, Quaternion.identity);
 				powerup.GetComponent<Powerup>().speed = speed;
 			}
 		}

@@ -80,7 +80,7 @@ public class TerrainHandler : MonoBehaviour {
                 if (currentBiome == CurrentBiome.arctic) {
                     // The new piece goes at 299.9 so it joins the current piece as this one moves
                     // to -300, and is told the biome that follows this one.
-                    GameObject tempTerrain = (GameObject)Instantiate(arctic, new Vector3(299.9f, -10, -90), Quaternion.Euler(270, 180, 0));
+                    GameObject tempTerrain = Instantiate(arctic, new Vector3(299.9f, -10, -90), Quaternion.Euler(270, 180, 0));
                     tempTerrain.GetComponent<TerrainHandler>().currentBiome = CurrentBiome.arcticToTemperate;
 
                     int wave = PickWave();
@@ -98,7 +98,7 @@ public class TerrainHandler : MonoBehaviour {
                         Instantiate(wave5Arctic, new Vector3(299.9f, 0, 0), Quaternion.identity);
                     }
                 } else if (currentBiome == CurrentBiome.arcticToTemperate) {
-                    GameObject tempTerrain = (GameObject)Instantiate(arcticToTemperate, new Vector3(299.9f, -10, -90), Quaternion.Euler(270, 180, 0));
+                    GameObject tempTerrain = Instantiate(arcticToTemperate, new Vector3(299.9f, -10, -90), Quaternion.Euler(270, 180, 0));
                     tempTerrain.GetComponent<TerrainHandler>().currentBiome = CurrentBiome.temperate;
 
                     int wave = PickWave();
@@ -115,7 +115,7 @@ public class TerrainHandler : MonoBehaviour {
                     }
                 }
                 else if (currentBiome == CurrentBiome.temperate) {
-                    GameObject tempTerrain = (GameObject)Instantiate(temperate, new Vector3(299.9f, -10, -90), Quaternion.Euler(270, 180, 0));
+                    GameObject tempTerrain = Instantiate(temperate, new Vector3(299.9f, -10, -90), Quaternion.Euler(270, 180, 0));
                     tempTerrain.GetComponent<TerrainHandler>().currentBiome = CurrentBiome.temperateToDesert;
 
                     int wave = PickWave();
@@ -132,7 +132,7 @@ public class TerrainHandler : MonoBehaviour {
                     }
                 }
                 else if (currentBiome == CurrentBiome.temperateToDesert) {
-                    GameObject tempTerrain = (GameObject)Instantiate(temperateToDesert, new Vector3(299.9f, -10, -90), Quaternion.Euler(270, 180, 0));
+                    GameObject tempTerrain = Instantiate(temperateToDesert, new Vector3(299.9f, -10, -90), Quaternion.Euler(270, 180, 0));
                     tempTerrain.GetComponent<TerrainHandler>().currentBiome = CurrentBiome.desert;
 
                     int wave = PickWave();
