@@ -113,49 +113,49 @@ public class PowerupManager : MonoBehaviour {
 	/// </summary>
 	public static void SpawnPowerup(Vector3 position, float speed, float chance) {
 		if (Random.value <= chance && staticPlayerHitEffect) {
-			float totalList = Random.value;
+			float rand = Random.value;
 			string powerupChoice = "";
 
 			// With hp at 5 or more and energy at 1 or more, rolls of 0.99 and above match no
 			// branch, so about 1% of passed rolls spawn nothing.
 			if (staticPlayerHitEffect.hp >= 5 && EnergyManager.energy >= 1) {
-				if (totalList < 0.33f) {
+				if (rand < 0.33f) {
 					powerupChoice = "spread";
-				} else if (totalList < 0.66f) {
+				} else if (rand < 0.66f) {
 					powerupChoice = "wedge";
-				} else if (totalList < 0.99f) {
+				} else if (rand < 0.99f) {
 					powerupChoice = "missiles";
 				}
 			} else if (staticPlayerHitEffect.hp >= 5) {
-				if (totalList < 0.25f) {
+				if (rand < 0.25f) {
 					powerupChoice = "spread";
-				} else if (totalList < 0.5f) {
+				} else if (rand < 0.5f) {
 					powerupChoice = "wedge";
-				} else if (totalList < 0.75f) {
+				} else if (rand < 0.75f) {
 					powerupChoice = "missiles";
-				} else if (totalList < 1) {
+				} else if (rand < 1) {
 					powerupChoice = "energy";
 				}
 			} else if (EnergyManager.energy >= 1) {
-				if (totalList < 0.15f) {
+				if (rand < 0.15f) {
 					powerupChoice = "spread";
-				} else if (totalList < 0.3f) {
+				} else if (rand < 0.3f) {
 					powerupChoice = "wedge";
-				} else if (totalList < 0.45f) {
+				} else if (rand < 0.45f) {
 					powerupChoice = "missiles";
-				} else if (totalList < 1) {
+				} else if (rand < 1) {
 					powerupChoice = "hp";
 				}
 			} else {
-				if (totalList < 0.15f) {
+				if (rand < 0.15f) {
 					powerupChoice = "spread";
-				} else if (totalList < 0.3f) {
+				} else if (rand < 0.3f) {
 					powerupChoice = "wedge";
-				} else if (totalList < 0.45f) {
+				} else if (rand < 0.45f) {
 					powerupChoice = "missiles";
-				} else if (totalList < 0.6f) {
+				} else if (rand < 0.6f) {
 					powerupChoice = "energy";
-				} else if (totalList < 1) {
+				} else if (rand < 1) {
 					powerupChoice = "hp";
 				}
 			}

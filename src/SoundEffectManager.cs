@@ -40,18 +40,18 @@ public class SoundEffectManager : MonoBehaviour {
 	/// rest and one crash always plays, each with about a quarter chance.
 	/// </summary>
 	public void PlayCrash() {
-		float totalList = Random.value;
+		float rand = Random.value;
 
-		if (totalList <= 0.25f) {
+		if (rand <= 0.25f) {
             crash1.pitch = Random.Range(0.9f, 1.1f);
             crash1.Play ();
-		} else if (totalList <= 0.50) {
+		} else if (rand <= 0.50) {
             crash2.pitch = Random.Range(0.9f, 1.1f);
             crash2.Play ();
-		} else if (totalList <= 0.75f) {
+		} else if (rand <= 0.75f) {
             crash3.pitch = Random.Range(0.9f, 1.1f);
             crash3.Play ();
-		} else if (totalList <= 1.00f) {
+		} else if (rand <= 1.00f) {
             crash4.pitch = Random.Range(0.9f, 1.1f);
             crash4.Play ();
 		}
@@ -61,21 +61,21 @@ public class SoundEffectManager : MonoBehaviour {
 	/// Five equal bands of 0.2 pick one of the explosions; like crashes, one always plays.
 	/// </summary>
 	public void PlayExplosion() {
-		float totalList = Random.value;
+		float rand = Random.value;
 
-		if (totalList <= 0.20f) {
+		if (rand <= 0.20f) {
             explosion1.pitch = Random.Range(0.9f, 1.1f);
             explosion1.Play ();
-		} else if (totalList <= 0.40) {
+		} else if (rand <= 0.40) {
             explosion2.pitch = Random.Range(0.9f, 1.1f);
             explosion2.Play ();
-		} else if (totalList <= 0.60f) {
+		} else if (rand <= 0.60f) {
             explosion3.pitch = Random.Range(0.9f, 1.1f);
             explosion3.Play ();
-		} else if (totalList <= 0.80f) {
+		} else if (rand <= 0.80f) {
             explosion4.pitch = Random.Range(0.9f, 1.1f);
             explosion4.Play ();
-		} else if (totalList <= 1.00f) {
+		} else if (rand <= 1.00f) {
             explosion5.pitch = Random.Range(0.9f, 1.1f);
             explosion5.Play ();
 		}
