@@ -196,9 +196,9 @@ public class TerrainHandler : MonoBehaviour {
         // Rounding a float range makes the two ends half as likely: with 5 left, Random.Range(0,
         // 4) rounded gives index 0 and 4 one eighth of the time each and the middle three a
         // quarter each.
-        int num = (int)Mathf.Round(Random.Range(0f, gameManager.availableWaves.Count - 1));
-        int res = gameManager.availableWaves[num];
-        gameManager.availableWaves.RemoveAt(num);
+        int index = (int)Mathf.Round(Random.Range(0f, gameManager.availableWaves.Count - 1));
+        int res = gameManager.availableWaves[index];
+        gameManager.availableWaves.RemoveAt(index);
 
         return res;
     }
