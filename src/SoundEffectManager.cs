@@ -22,7 +22,7 @@ public class SoundEffectManager : MonoBehaviour {
     public AudioSource powerup;
 
     /// <summary>
-    /// volumeMin and volumeMax are not read by any method shown here.
+    /// volumeMin and volumeMax are not read by any method.
     /// </summary>
     private float volumeMin = 0.5f;
     private float volumeMax = 0.7f;
